@@ -554,10 +554,10 @@ namespace DordaTra.LCC.UI.View
                     {
                         quat = LCCCtrlMgr.Instance.LCCObjectToWorldSpace(markData.viewRotation.ToQuaternion());
                     }
-                    // Orbit mode puts the camera radius units from the saved position, along the
-                    // view's forward direction, facing that same way.
+                    // Orbit mode puts the camera radius units behind the saved position, looking
+                    // along the view's forward direction, so the mark is in front of it.
                     Vector3 viewForward=(quat * Vector3.forward).normalized;
-                    Vector3 pos = center + viewForward * radius;
+                    Vector3 pos = center - viewForward * radius;
                     Quaternion rot = Quaternion.LookRotation(viewForward);
                     //设置摄像机位置
                     AppMgr.Instance.SetOrbitCameraTransform(pos, rot, radius);

@@ -191,24 +191,22 @@ namespace DordaTra.LCC.UI.View
 
             if (_currentPolygonItem)
             {
-                // This destroys only the components. The GameObjects of the fill, the points and
-                // the lines stay under m_Root.
-                Destroy(_currentPolygonItem);
+                Destroy(_currentPolygonItem.gameObject);
             }
 
             foreach (var item in _pointItemDic)
             {
-                Destroy(item.Value);
+                Destroy(item.Value.gameObject);
             }
 
             foreach (var item in _lineItemDic)
             {
-                Destroy(item.Value);
+                Destroy(item.Value.gameObject);
             }
 
             foreach (var item in _numberItemDic)
             {
-                Destroy(item.Value);
+                Destroy(item.Value.gameObject);
             }
 
             _pointDic.Clear();

@@ -1,0 +1,8 @@
+namespace DordaTra.LCC.App
+{
+    public enum PerspectiveType
+    {
+        SelfMode,
+        PivotMode,
+    }
+}

@@ -1,0 +1,4 @@
+// MarkView imports DordaTra.LCC.Event; no event type of it is needed yet.
+namespace DordaTra.LCC.Event
+{
+}

@@ -1,0 +1,8 @@
+namespace DordaTra.LCC.Model
+{
+    public enum MeasureType
+    {
+        Distance,
+        Area,
+    }
+}

@@ -1,0 +1,7 @@
+namespace DordaTra.LCC.UI.View
+{
+    public enum LayerType
+    {
+        UI,
+    }
+}

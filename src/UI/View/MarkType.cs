@@ -1,0 +1,8 @@
+namespace DordaTra.LCC.UI.View
+{
+    public enum MarkType
+    {
+        None,
+        View,
+    }
+}
