@@ -12,29 +12,36 @@ namespace DordaTra.Common.Utils
         /// </summary>
         public static float CalculateArea(Vector3[] points)
         {
-            return Normal(points).magnitude / 2;
+            Vector3 sum = Vector3.zero;
+            for (int i = 0, cnt = points.Length; i < cnt; i++)
+            {
+                sum += Vector3.Cross(points[i], points[(i + 1) % cnt]);
+            }
+
+            // The sum of the vertices' cross products is along the normal, twice the area long.
+            return sum.magnitude / 2;
         }
 
         /// <summary>
-        /// True when the outline is concave: it turns one way at one vertex and the other way at
-        /// another. Straight runs count as neither.
+        /// True when the outline is concave or crosses itself: it turns one way at one vertex and
+        /// the other way at another. Straight runs count as neither.
         /// </summary>
         public static bool IsHollow(Vector3[] points)
         {
-            Vector3 normal = Normal(points);
-            bool hasLeft = false;
-            bool hasRight = false;
+            Vector3 firstTurn = Vector3.zero;
             for (int i = 0, cnt = points.Length; i < cnt; i++)
             {
                 Vector3 a = points[i];
                 Vector3 b = points[(i + 1) % cnt];
                 Vector3 c = points[(i + 2) % cnt];
-                float turn = Vector3.Dot(Vector3.Cross(b - a, c - b), normal);
-                if (turn > 1e-6f) hasLeft = true;
-                if (turn < -1e-6f) hasRight = true;
+                Vector3 turn = Vector3.Cross(b - a, c - b);
+                if (firstTurn == Vector3.zero)
+                    firstTurn = turn;
+                else if (Vector3.Dot(turn, firstTurn) < 0)
+                    return true;
             }
 
-            return hasLeft && hasRight;
+            return false;
         }
 
         /// <summary>
@@ -50,20 +57,6 @@ namespace DordaTra.Common.Utils
             }
 
             return true;
-        }
-
-        /// <summary>
-        /// The sum of the vertices' cross products: along the polygon's normal, twice its area long.
-        /// </summary>
-        private static Vector3 Normal(Vector3[] points)
-        {
-            Vector3 sum = Vector3.zero;
-            for (int i = 0, cnt = points.Length; i < cnt; i++)
-            {
-                sum += Vector3.Cross(points[i], points[(i + 1) % cnt]);
-            }
-
-            return sum;
         }
     }
 }
