@@ -104,15 +104,16 @@ namespace DordaTra.LCC.Tests
         [Fact]
         public void ThePivotModePutsTheCameraBehindTheViewFacingTheMark()
         {
-            // The view looks along the scene's +Y, which is the engine's +Z.
-            Open("{\"id\": 1, \"markPosition\": [0, 9, 0], \"viewPosition\": [0, 4, 0], \"viewRotation\": [0, 0, 0, 1]}");
+            // The view turns a quarter about the scene's Z (up), from looking along +Y to looking
+            // along -X, which is the engine's -X too.
+            Open("{\"id\": 1, \"markPosition\": [-9, 0, 0], \"viewPosition\": [-4, 0, 0], \"viewRotation\": [0, 0, 0.7071068, 0.7071068]}");
             AppMgr.Instance.PerspectiveType = PerspectiveType.PivotMode;
 
             Pick(0);
 
-            Assert.Equal(new Vector3(0, 0, 4 - AppMgr.Instance.OrbitRadius), Camera.position);
-            Assert.Equal(Vector3.forward, Camera.forward);
-            Assert.True(AppMgr.Instance.CalcIncludedAngleWithCamera(new Vector3(0, 0, 9)) < 1);
+            Assert.Equal(new Vector3(-4 + AppMgr.Instance.OrbitRadius, 0, 0), Camera.position);
+            Assert.Equal(Vector3.left, Camera.forward);
+            Assert.True(AppMgr.Instance.CalcIncludedAngleWithCamera(new Vector3(-9, 0, 0)) < 1);
         }
 
         [Fact]

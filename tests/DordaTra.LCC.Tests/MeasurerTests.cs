@@ -154,6 +154,9 @@ namespace DordaTra.LCC.Tests
             Assert.Equal(3, Under<LineItem>(item).Count);
 
             Hover(numbers[2], true);
+            EngineHost.PointerEnter(Field<Button>(Prompt(item).GetComponent<DeleteItem>(), "m_DeleteBtn").gameObject);
+            Hover(numbers[2], false);
+            Assert.True(Prompt(item).activeSelf);
             Click(Prompt(item).GetComponent<DeleteItem>(), "m_DeleteBtn");
             Assert.Equal(new[] { "2.00m", "1.00m" }, Labels(item));
             Assert.Equal(new[] { 0, 1, 2 }, Under<PointItem>(item).ConvertAll(point => point.index));
@@ -210,10 +213,10 @@ namespace DordaTra.LCC.Tests
 
             item.QuitDraw();
 
-            Assert.Empty(Under<PointItem>(item));
-            Assert.Empty(Under<LineItem>(item));
-            Assert.Empty(Under<NumberItem>(item));
-            Assert.Empty(Under<PolygonItem>(item));
+            var left = new List<string>();
+            for (int i = 0; i < Root(item).childCount; i++)
+                left.Add(Root(item).GetChild(i).gameObject.name);
+            Assert.Equal(new[] { "Templates", "DeleteItem", "ArchivingItem" }, left);
         }
 
         [Fact]
