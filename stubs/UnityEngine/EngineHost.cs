@@ -17,11 +17,6 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> _methodCache = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>
-        /// The objects at the top of the scene, in creation order.
-        /// </summary>
-        public static List<GameObject> RootObjects => SceneObjects.FindAll(go => go.transform.parent == null);
-
-        /// <summary>
         /// One frame: Start where it has not run, Update, coroutines, due invokes, LateUpdate.
         /// </summary>
         public static void Frame(float deltaTime = 1f / 60f)
@@ -88,7 +83,7 @@ namespace UnityEngine
         {
             while (SceneObjects.Count > 0)
             {
-                foreach (GameObject root in RootObjects)
+                foreach (GameObject root in SceneObjects.FindAll(go => go.transform.parent == null))
                     Object.Destroy(root);
             }
 

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         /// <summary>
         /// Destroys at once: OnDestroy runs, the object tests false and leaves the scene. A second
         /// call does nothing.
@@ -47,8 +45,6 @@ namespace UnityEngine
         {
             _destroyed = true;
         }
-
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
         /// <summary>
         /// Copies the GameObject tree: each copy is a fresh instance, only serialized fields are
@@ -205,8 +201,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
 
         public Transform transform => gameObject.transform;
-
-        public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         internal override void DestroyObject()
         {

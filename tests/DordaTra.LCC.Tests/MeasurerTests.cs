@@ -49,7 +49,7 @@ namespace DordaTra.LCC.Tests
             return labels;
         }
 
-        private static GameObject Prompt(MeasurerItem item) => Field<DeleteItem>(item, "m_DeleteItem").gameObject;
+        private static DeleteItem Prompt(MeasurerItem item) => Field<DeleteItem>(item, "m_DeleteItem");
 
         private static void Hover(NumberItem number, bool enter)
         {
@@ -142,27 +142,27 @@ namespace DordaTra.LCC.Tests
             List<NumberItem> numbers = Under<NumberItem>(item);
 
             Hover(numbers[2], true);
-            Assert.True(Prompt(item).activeSelf);
+            Assert.True(Prompt(item).gameObject.activeSelf);
             LineItem third = Under<LineItem>(item)[2];
-            Assert.Equal(third.center + new Vector3(0, -65, 0), Field<Button>(Prompt(item).GetComponent<DeleteItem>(), "m_DeleteBtn").transform.localPosition);
+            Assert.Equal(third.center + new Vector3(0, -65, 0), Field<Button>(Prompt(item), "m_DeleteBtn").transform.localPosition);
             Hover(numbers[2], false);
-            Assert.False(Prompt(item).activeSelf);
+            Assert.False(Prompt(item).gameObject.activeSelf);
 
             Hover(numbers[1], true);
-            Click(Prompt(item).GetComponent<DeleteItem>(), "m_CancelBtn");
-            Assert.False(Prompt(item).activeSelf);
+            Click(Prompt(item), "m_CancelBtn");
+            Assert.False(Prompt(item).gameObject.activeSelf);
             Assert.Equal(3, Under<LineItem>(item).Count);
 
             Hover(numbers[2], true);
-            EngineHost.PointerEnter(Field<Button>(Prompt(item).GetComponent<DeleteItem>(), "m_DeleteBtn").gameObject);
+            EngineHost.PointerEnter(Field<Button>(Prompt(item), "m_DeleteBtn").gameObject);
             Hover(numbers[2], false);
-            Assert.True(Prompt(item).activeSelf);
-            Click(Prompt(item).GetComponent<DeleteItem>(), "m_DeleteBtn");
+            Assert.True(Prompt(item).gameObject.activeSelf);
+            Click(Prompt(item), "m_DeleteBtn");
             Assert.Equal(new[] { "2.00m", "1.00m" }, Labels(item));
             Assert.Equal(new[] { 0, 1, 2 }, Under<PointItem>(item).ConvertAll(point => point.index));
 
             Hover(Under<NumberItem>(item)[0], true);
-            Click(Prompt(item).GetComponent<DeleteItem>(), "m_DeleteBtn");
+            Click(Prompt(item), "m_DeleteBtn");
             Assert.Equal(new[] { 1, 2 }, Under<PointItem>(item).ConvertAll(point => point.index));
 
             MeasurerItem area = Measure(MeasureType.Area, A, B, C, D);
@@ -170,7 +170,7 @@ namespace DordaTra.LCC.Tests
             EngineHost.Frame();
             Hover(Under<NumberItem>(area).Find(number => number.MeasureType == MeasureType.Area), true);
             Assert.Equal(new[] { true, true, true, true }, Dashes(area));
-            Click(Prompt(area).GetComponent<DeleteItem>(), "m_DeleteBtn");
+            Click(Prompt(area), "m_DeleteBtn");
             Assert.True(area == null);
         }
 
