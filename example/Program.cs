@@ -129,6 +129,11 @@ internal static class Program
         return _measurerItem;
     }
 
+    /// <summary>
+    /// To a tenth, without a minus sign on zero.
+    /// </summary>
+    private static float Round(float value) => MathF.Round(value, 1) + 0f;
+
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
     private static int Index(string word, int count)
@@ -158,7 +163,7 @@ internal static class Program
             return;
 
         var text = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
-        text.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#})", transform.position.x, transform.position.y));
+        text.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#})", Round(transform.position.x), Round(transform.position.y)));
         if (transform.localScale != Vector3.one)
             text.Append(string.Format(CultureInfo.InvariantCulture, " scale {0:0.##}", transform.localScale.x));
         if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI tmp && tmp.text != null)

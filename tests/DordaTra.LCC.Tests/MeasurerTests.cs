@@ -98,6 +98,8 @@ namespace DordaTra.LCC.Tests
             Assert.Contains("2.00m²", Labels(item));
             item.FinishDraw();
             Assert.Equal(new[] { false, false, false, false }, Dashes(item));
+            Vector3 center = (UIMgr.Instance.WorldToUIPos(A) + UIMgr.Instance.WorldToUIPos(B) + UIMgr.Instance.WorldToUIPos(C) + UIMgr.Instance.WorldToUIPos(D)) / 4;
+            Assert.True(Vector3.Distance(center, Under<NumberItem>(item).Find(number => number.MeasureType == MeasureType.Area).transform.localPosition) < 0.01f);
             Assert.Equal(new[] { "1.00m", "1.00m", "2.00m", "2.00m", "2.00m²" }, Sorted(Labels(item)));
 
             MeasurerItem two = Measure(MeasureType.Area, A, B);

@@ -11,7 +11,7 @@ namespace DordaTra.LCC.UI.View
         private bool _finished;
 
         /// <summary>
-        /// Setting it drops the vertex that followed the mouse.
+        /// Setting it drops the vertex that followed the mouse and draws the outline without it.
         /// </summary>
         public bool finished
         {
@@ -19,7 +19,11 @@ namespace DordaTra.LCC.UI.View
             set
             {
                 if (value && !_finished && _posDic.Count > 0)
+                {
                     _posDic.Remove(_posDic.Keys.Last());
+                    Draw();
+                }
+
                 _finished = value;
             }
         }
