@@ -99,6 +99,13 @@ namespace DordaTra.LCC.Tests
             VideoPlayer player = Field<VideoPlayer>(_view, "m_VideoPlayer");
             Assert.True(player.isPlaying);
             Assert.Equal(_baseDir + "/v.mp4", player.url);
+
+            // Picking an image or a bare note stops the video that was playing.
+            Pick(1);
+            Assert.False(player.isPlaying);
+            Pick(2);
+            Pick(0);
+            Assert.False(player.isPlaying);
         }
 
         [Fact]

@@ -112,7 +112,8 @@ namespace DordaTra.LCC.Tests
         {
             WriteFile("measure.json", "[{\"measureType\": \"Distance\", \"description\": \"Door\", \"points\": [[-1, 5, 0], [1, 5, 2]]}, " +
                                       "{\"measureType\": \"Area\", \"points\": [[-1, 5, 0], [1, 5, 0], [1, 5, 1]]}, " +
-                                      "{\"measureType\": \"Distance\", \"points\": [[-1, -5, 0], [1, -5, 0]]}]");
+                                      "{\"measureType\": \"Distance\", \"points\": [[-1, -5, 0], [1, -5, 0]]}, " +
+                                      "{\"measureType\": \"Distance\", \"points\": [[-1, -6, 0], [1, -6, 0]]}]");
             OpenMgr();
             EngineHost.Frame();
             List<MeasurerItem> items = Children<MeasurerItem>(_mgr.transform);
@@ -130,9 +131,15 @@ namespace DordaTra.LCC.Tests
             Assert.Equal(Vector3.zero, Field<ArchivingItem>(items[1], "m_ArchivingItem").transform.localScale);
             Assert.Empty(Under<PointItem>(items[2]));
 
+            // Quitting drops the waiting points: neither a waiting nor a drawn one comes back.
+            items[3].QuitDraw();
             Camera.rotation = Quaternion.Euler(0, 180, 0);
             EngineHost.Frame();
             Assert.Equal(2, Under<PointItem>(items[2]).Count);
+            Assert.Empty(Under<PointItem>(items[3]));
+            items[2].QuitDraw();
+            EngineHost.Frame();
+            Assert.Empty(Under<PointItem>(items[2]));
         }
 
         [Fact]

@@ -322,6 +322,7 @@ namespace DordaTra.LCC.UI.View
 
                     m_ImgRoot.gameObject.SetActive(true);
                     m_VideoPlayerRoot.gameObject.SetActive(false);
+                    StopVideoPlay();
                 }
                 else if (mediaItem != null && mediaItem.mediaType == "video")
                 {
@@ -334,6 +335,7 @@ namespace DordaTra.LCC.UI.View
                 {
                     m_ImgRoot.gameObject.SetActive(false);
                     m_VideoPlayerRoot.gameObject.SetActive(false);
+                    StopVideoPlay();
                 }
 
                 if (string.IsNullOrEmpty(markData.link))
@@ -485,8 +487,9 @@ namespace DordaTra.LCC.UI.View
             m_PauseBtn.gameObject.SetActive(true);
             m_PlayBtn.gameObject.SetActive(false);
 
-            // Started by name so StopCoroutine(nameof(...)) can stop it. A second Play starts a
-            // second loop, and one Stop call stops every loop started by that name.
+            // Started by name so StopCoroutine(nameof(...)) can stop it. The loop of an earlier
+            // Play is stopped first, so only one runs.
+            StopCoroutine(nameof(VideoPlayerPlayingCoroutine));
             StartCoroutine(nameof(VideoPlayerPlayingCoroutine));
         }
 

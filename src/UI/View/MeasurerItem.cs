@@ -215,6 +215,7 @@ namespace DordaTra.LCC.UI.View
             _numberItemDic.Clear();
 
             _canvasPosDic.Clear();
+            _waitingDrawPoints.Clear();
         }
 
         private bool DeletePoint(int index)
@@ -269,6 +270,7 @@ namespace DordaTra.LCC.UI.View
             if (PointsVisible(_waitingDrawPoints))
             {
                 InternalDrawPoints(_waitingDrawPoints);
+                _waitingDrawPoints.Clear();
             }
         }
 
@@ -810,9 +812,9 @@ namespace DordaTra.LCC.UI.View
                     DeleteLine(index);
                     break;
                 case MeasureType.Area:
-                    // Tracing is called here instead of untracing. ClearPolygon then resets the
-                    // whole item.
-                    m_DeleteItem.TraceGeometry<PolygonItem>(_currentPolygonItem);
+                    // The prompt stops following the polygon. ClearPolygon then resets the whole
+                    // item.
+                    m_DeleteItem.UnTraceGeometry<PolygonItem>(_currentPolygonItem);
                     ClearPolygon();
                     break;
             }
