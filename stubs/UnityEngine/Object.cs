@@ -235,8 +235,6 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, methodName, routine);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, null, routine);
-
         public void StopCoroutine(string methodName) => EngineHost.StopCoroutines(this, methodName);
 
         public void Invoke(string methodName, float time) => EngineHost.Invoke(this, methodName, time);

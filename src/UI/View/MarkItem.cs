@@ -38,7 +38,6 @@ namespace DordaTra.LCC.UI.View
 
         public MarkData markData
         {
-            get => _markData;
             set
             {
                 _markData = value;

@@ -15,7 +15,6 @@ namespace DordaTra.LCC.UI.View
         /// </summary>
         public bool finished
         {
-            get => _finished;
             set
             {
                 if (value && !_finished && _posDic.Count > 0)
