@@ -597,9 +597,9 @@ namespace DordaTra.LCC.UI.View
                                 _pointDic.Add(_pointIndex, point);
                                 SyncCurrentPointPos(SingletonMono<UIMgr>.Instance.WorldToUIPos(point));
 
-                                var newLineItem = GenerateNumberItem(_lineIndex - 1, _currentLineItem.center);
-                                _numberItemDic.Add(_lineIndex - 1, newLineItem);
-                                newLineItem.Number = Vector3.Distance(_lastPoint, point);
+                                var distanceItem = GenerateNumberItem(_lineIndex - 1, _currentLineItem.center);
+                                _numberItemDic.Add(_lineIndex - 1, distanceItem);
+                                distanceItem.Number = Vector3.Distance(_lastPoint, point);
 
                                 _lastPoint = point; // 交予LateUpdate帧更新线段
                                 GeneratePoint(_pointIndex, point);
@@ -636,12 +636,12 @@ namespace DordaTra.LCC.UI.View
 
         private NumberItem GenerateNumberItem(int index, Vector3 center, MeasureType measureType = MeasureType.Distance)
         {
-            var newPoint = m_NumberItemTemplate.gameObject.GenerateCopy<NumberItem>(m_Root);
-            newPoint.MeasureType = measureType;
-            newPoint.GroupIndex = GroupIndex;
-            newPoint.Index = index;
-            newPoint.Center = center;
-            return newPoint;
+            var numberItem = m_NumberItemTemplate.gameObject.GenerateCopy<NumberItem>(m_Root);
+            numberItem.MeasureType = measureType;
+            numberItem.GroupIndex = GroupIndex;
+            numberItem.Index = index;
+            numberItem.Center = center;
+            return numberItem;
         }
 
         private LineItem GenerateLineItem(int pointIndex, int lineIndex, Vector3 start, Vector3 end)
@@ -990,30 +990,29 @@ namespace DordaTra.LCC.UI.View
 
         private void CheckUselessPoint(LineItem lineItem)
         {
-            var isIndependent1 = false;
-            var isIndependent2 = false;
-            foreach (var othLineItem in _lineItemDic)
+            var isStartShared = false;
+            var isEndShared = false;
+            foreach (var otherLineItem in _lineItemDic)
             {
-                if (othLineItem.Value == lineItem) continue;
-                // The flags are true when another segment still uses the endpoint, so a shared
-                // point survives and only the endpoints no one else uses are removed.
-                if (othLineItem.Value.startIndex == lineItem.startIndex || othLineItem.Value.endIndex == lineItem.startIndex)
+                if (otherLineItem.Value == lineItem) continue;
+                // A shared endpoint survives, and only the endpoints no one else uses are removed.
+                if (otherLineItem.Value.startIndex == lineItem.startIndex || otherLineItem.Value.endIndex == lineItem.startIndex)
                 {
-                    isIndependent1 = true;
+                    isStartShared = true;
                 }
 
-                if (othLineItem.Value.startIndex == lineItem.endIndex || othLineItem.Value.endIndex == lineItem.endIndex)
+                if (otherLineItem.Value.startIndex == lineItem.endIndex || otherLineItem.Value.endIndex == lineItem.endIndex)
                 {
-                    isIndependent2 = true;
+                    isEndShared = true;
                 }
             }
 
-            if (!isIndependent1)
+            if (!isStartShared)
             {
                 ClearOnePoint(lineItem.startIndex);
             }
 
-            if (!isIndependent2)
+            if (!isEndShared)
             {
                 ClearOnePoint(lineItem.endIndex);
             }
