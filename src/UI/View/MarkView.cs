@@ -118,7 +118,6 @@ namespace DordaTra.LCC.UI.View
                 if (value == null)
                     return;
 
-                Vector2 maxViewSize = Vector2.one;
                 float width = value.width;
                 float height = value.height;
                 switch (markType)
@@ -129,16 +128,15 @@ namespace DordaTra.LCC.UI.View
                     {
                         RectTransform imgRectTransform = m_ViewMainImg.rectTransform;
                         m_ViewMainImg.texture = value;
-                        maxViewSize = m_MaxViewSize;
-                        // Example: a 1852x545 image gives wpre=2 and hpre=1. Width wins, so the
-                        // size becomes 926x272.5 and fits the 926x545 box.
-                        float wpre = width / maxViewSize.x;
-                        float hpre = height / maxViewSize.y;
+                        // Example: a 1852x545 image gives widthRatio=2 and heightRatio=1. Width wins,
+                        // so the size becomes 926x272.5 and fits the 926x545 box.
+                        float widthRatio = width / m_MaxViewSize.x;
+                        float heightRatio = height / m_MaxViewSize.y;
 
-                        if (wpre >= hpre)
-                            imgRectTransform.sizeDelta = new Vector2(maxViewSize.x, height / wpre);
+                        if (widthRatio >= heightRatio)
+                            imgRectTransform.sizeDelta = new Vector2(m_MaxViewSize.x, height / widthRatio);
                         else
-                            imgRectTransform.sizeDelta = new Vector2(width / hpre, maxViewSize.y);
+                            imgRectTransform.sizeDelta = new Vector2(width / heightRatio, m_MaxViewSize.y);
                         break;
                     }
                     default:
