@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DordaTra.LCC.App;
-using DordaTra.LCC.UI.View;
-using Object = System.Object;
 
 namespace DordaTra.LCC.UI.View
 {

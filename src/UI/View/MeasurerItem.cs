@@ -6,7 +6,6 @@ using DordaTra.LCC.App;
 using DordaTra.LCC.Model;
 using DordaTra.LCC.UI.Controller;
 using UnityEngine;
-using Vector3 = UnityEngine.Vector3;
 
 namespace DordaTra.LCC.UI.View
 {
