@@ -179,7 +179,7 @@ namespace UnityEngine
                     continue;
                 foreach (Component component in go.Components)
                 {
-                    if (component is Behaviour behaviour && behaviour.enabled)
+                    if (component is Behaviour behaviour)
                         behaviours.Add(behaviour);
                 }
             }

@@ -216,15 +216,7 @@ namespace UnityEngine
         internal bool _awoken;
         internal bool _started;
 
-        [SerializeField] private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
-
-        internal bool isRunning => this && m_Enabled && gameObject.activeInHierarchy;
+        internal bool isRunning => this && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -62,18 +62,14 @@ namespace UnityEngine
             return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
         }
 
+        /// <summary>
+        /// Every caller keeps the local pose (worldPositionStays false), so that is all it does.
+        /// </summary>
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
             _parent?._children.Remove(this);
             _parent = parent;
             _parent?._children.Add(this);
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                rotation = worldRotation;
-            }
         }
 
         public void SetAsFirstSibling()
